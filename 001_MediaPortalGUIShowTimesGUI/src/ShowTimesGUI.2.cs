@@ -1,0 +1,373 @@
+/*
+ * Reads and writes the plug-in's options in the "ShowTimes Grabber" section of MediaPortal.xml,
+ * and looks up film details in ShowTimesGUI.movieXML. PluginSettings exposes each option as a
+ * static property: getters return a fixed default when the key is absent, and setters write
+ * straight back. MovieInfo runs XPath queries against /MediaLibrary/Media entries, and every
+ * lookup returns "N/A" when nothing matches. GetAllMovies fills the shared Movies array and
+ * NumMovies. movieXML must be loaded before any MovieInfo call, because every method dereferences
+ * it.
+ */
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Schema;
+using System.Diagnostics;
+
+using MediaPortal.GUI.Library;
+using MediaPortal.Profile;
+
+namespace MediaPortal.GUI.ShowTimesGUI
+{
+	public static class PluginSettings
+	{
+		/// <summary>
+		/// Every property below reads and writes through this one shared instance.
+		/// </summary>
+		static MediaPortal.Profile.Settings mpSettings = new MediaPortal.Profile.Settings("MediaPortal.xml", true);
+
+		public static DateTime NextPoll
+		{
+			get
+			{
+				// The value is stored in the sortable "s" pattern (yyyy-MM-ddTHH:mm:ss) so
+				// DateTime.Parse can read it back. When the key is missing, the current time is
+				// the default, so a poll is already due.
+				return DateTime.Parse(mpSettings.GetValueAsString("ShowTimes Grabber", "NextPoll", DateTime.Now.ToString("s")));
+			}
+			set
+			{
+				mpSettings.SetValue("ShowTimes Grabber", "NextPoll", value.ToString("s"));
+			}
+		}
+
+		public static string grabberCfgXml
+		{
+			get
+			{
+				// Defaults to config.xml in the folder of the running executable.
+				return mpSettings.GetValueAsString("ShowTimes Grabber", "grabberCfgXml", Path.GetDirectoryName(Application.ExecutablePath) + "\\config.xml");
+			}
+			set
+			{
+				mpSettings.SetValue("ShowTimes Grabber", "grabberCfgXml", value);
+			}
+		}
+		public static int UpdateDays
+		{
+			get
+			{
+				// Defaults to 5 when no value has been saved.
+				return mpSettings.GetValueAsInt("ShowTimes Grabber", "UpdateDays", 5);
+			}
+			set
+			{
+				mpSettings.SetValue("ShowTimes Grabber", "UpdateDays", value);
+			}
+		}
+
+		public static string grabberFiles
+		{
+			get
+			{
+				// Defaults to the running executable's folder.
+				return mpSettings.GetValueAsString("ShowTimes Grabber", "grabberFiles", Path.GetDirectoryName(Application.ExecutablePath));
+			}
+			set
+			{
+				mpSettings.SetValue("ShowTimes Grabber", "grabberFiles", value);
+			}
+		}
+
+		public static bool DebugMode
+		{
+			get
+			{
+				return mpSettings.GetValueAsBool("ShowTimes Grabber", "DebugMode", false);
+			}
+			set
+			{
+				mpSettings.SetValueAsBool("ShowTimes Grabber", "DebugMode", value);
+			}
+		}
+
+		public static bool NotifyOnCompletion
+		{
+			get
+			{
+				// Defaults to on when unset.
+				return mpSettings.GetValueAsBool("ShowTimes Grabber", "NotifyOnCompletion", true);
+			}
+			set
+			{
+				mpSettings.SetValueAsBool("ShowTimes Grabber", "NotifyOnCompletion", value);
+			}
+		}
+
+		public static bool ForceUpdate
+		{
+			get
+			{
+				// Also defaults to on, unlike DebugMode.
+				return mpSettings.GetValueAsBool("ShowTimes Grabber", "ForceUpdate", true);
+			}
+			set
+			{
+				mpSettings.SetValueAsBool("ShowTimes Grabber", "ForceUpdate", value);
+			}
+		}
+
+	}
+
+
+	class MovieInfo
+	{
+		/// <summary>
+		/// Starts with 200 empty slots. GetAllMovies replaces it with an array sized to the names
+		/// it found.
+		/// </summary>
+		public static string[] Movies = new string[200];
+		/// <summary>
+		/// Holds the raw count of Name nodes taken before RemoveDups runs, so it can be larger than
+		/// Movies.Length.
+		/// </summary>
+		public static int NumMovies;
+
+		const string NA = "N/A";
+
+		/// <summary>
+		/// Matches the MediaID text exactly against the decimal form of index. Returns "N/A" if no
+		/// entry has that ID.
+		/// </summary>
+		public static string GetMovieName(int index)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[MediaID=\"{0}\"]/Name", index.ToString());
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static int GetMovieID(string MovieName)
+		{
+			// contains() matches a substring, so the first Media in document order whose Name
+			// contains the text wins. For example, "Up" would match an earlier "Upside".
+			// Int32.Parse throws if the MediaID text is not numeric.
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/MediaID", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return -1;
+			else
+				return Int32.Parse(node.InnerText);
+		}
+
+		public static void GetAllMovies()
+		{
+			// For 3 names, the array stays at 200, slots 0 to 2 are filled, slot 3 is set to null,
+			// and the resize to 3 drops that null. For 250 names, it grows to 251, fills 0 to 249,
+			// nulls slot 250, then shrinks to 250.
+			int move = 0;
+
+			// Restores the 200-slot capacity on every call, because a previous call shrank the
+			// array to its used length.
+			Array.Resize<string>(ref MovieInfo.Movies, 200);
+
+			XmlNodeList nodeList = ShowTimesGUI.movieXML.SelectNodes("/MediaLibrary/Media/Name");
+			MovieInfo.NumMovies = nodeList.Count;
+
+			// make room for every movie plus the trailing null element
+			if (nodeList.Count >= MovieInfo.Movies.Length)
+				Array.Resize<string>(ref MovieInfo.Movies, nodeList.Count + 1);
+
+			if (PluginSettings.DebugMode) Log.Debug("Number of movies found = {0}", MovieInfo.NumMovies);
+
+			//for each movie entry found in media.xml
+			foreach (XmlNode item in nodeList)
+			{
+				// Copies names in document order. move ends equal to the node count.
+				Movies[move] = item.InnerText;
+				move = move + 1;
+			}
+
+			// append a null element to the end
+			Movies[move] = null;
+
+			//size the array down to what was used - speeds up array search
+			Array.Resize<string>(ref MovieInfo.Movies, move);
+
+			// Movies is replaced by whatever RemoveDups returns, and the log line below compares
+			// that length with NumMovies.
+			Movies = ShowTimesGUI.RemoveDups(Movies, true);
+			
+			if (PluginSettings.DebugMode) Log.Debug("GetAllMovies::Num Movies = {0} after dup = {1}", MovieInfo.NumMovies, MovieInfo.Movies.Length);
+		}
+		public static string GetPosterImage(string MovieName)
+		{
+			// Like every Name-based lookup here, this takes only the first entry whose Name
+			// contains MovieName.
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/image", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			// Without braces, the else binds to the inner if, so both messages are logged only in
+			// debug mode.
+			if (PluginSettings.DebugMode)
+				if(node != null)
+					Log.Debug("Poster Image = {0}", node.InnerText);
+				else
+					Log.Debug("Poster Image = Not found");
+			
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetBackdropImage(string MovieName)
+		{
+			// Reads the capitalised Backdrop element, while the poster lookup reads the lowercase
+			// image element.
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Backdrop", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (PluginSettings.DebugMode)
+				if(node != null)
+					Log.Debug("Backdrop Image = {0}", node.InnerText);
+				else
+					Log.Debug("Backdrop Image = Not found");
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetRating(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Rating", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetRunTime(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Runtime", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		/// <summary>
+		/// Prefers ImdbUserReview, falls back to CriticsGrade when that element is absent, and
+		/// returns "N/A" only when both are missing.
+		/// </summary>
+		public static string GetCriticsGrade(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/ImdbUserReview", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+			{
+				xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/CriticsGrade", MovieName);
+				XmlNode node1 = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+				if (node1 == null)
+					return NA;
+				else
+					return node1.InnerText;
+			}
+			else
+				return node.InnerText;
+		}
+
+		public static string GetReleaseDate(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/ReleaseDate", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetActors(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Actors", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetDirector(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Director", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetPlot(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/PlotSummary", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetGenre(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Genre", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		/// <summary>
+		/// Returns the Trailer element's text as written, not a boolean.
+		/// </summary>
+		public static string GetTrailerExists(string MovieName)
+		{
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Trailer", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+
+		public static string GetTrailerLoc(string MovieName)
+		{
+			// XPath names are case-sensitive, so only a lowercase location element matches.
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/location", MovieName);
+			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
+
+			if (node == null)
+				return NA;
+			else
+				return node.InnerText;
+		}
+	}
+}
