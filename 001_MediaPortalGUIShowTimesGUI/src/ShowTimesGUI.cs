@@ -215,7 +215,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
       using (Settings xmlreader = new Settings("MediaPortal.xml"))
       {
         GUI_PLUGIN_NAME = xmlreader.GetValueAsString(ShowTimesGUI.PLUGIN_NAME, "pluginName", "ShowTimes").ToString();
-        GUI_NEXTREFRESH_MULTILINE = xmlreader.GetValueAsString(ShowTimesGUI.PLUGIN_NAME, "NextRefreshMultiline", "true").ToString();
+        GUI_NEXTREFRESH_MULTILINE = xmlreader.GetValueAsString(ShowTimesGUI.PLUGIN_NAME, "NextPollMultiline", "true").ToString();
         mView = xmlreader.GetValueAsInt(ShowTimesGUI.PLUGIN_NAME, "DefaultView", (int)View.BigIcons);        
       }
 
@@ -1035,6 +1035,9 @@ namespace MediaPortal.GUI.ShowTimesGUI
       }
       
       HideMovieControls(true);
+      GUIControl.ShowControl(GetID, facadeView.GetID);
+      facadeView.Disabled = false;
+      facadeView.Focusable = true;
       if (showMoviesForTheater)
       {
         movOrTheater = false;

@@ -42,7 +42,7 @@ namespace MediaPortal.GUI.Library
 
     /// <summary>
     /// Reads the skin file: &lt;window&gt;&lt;controls&gt;&lt;control&gt; with a type (button, image,
-    /// fadelabel, facadeview), an id and an optional label.
+    /// fadelabel, facadeview), an id, an optional label and visible false for a control that starts hidden.
     /// </summary>
     public virtual bool Load(string skinFileName)
     {
@@ -76,6 +76,7 @@ namespace MediaPortal.GUI.Library
         control.WindowId = GetID;
         XmlNode label = node.SelectSingleNode("label");
         control.Label = label == null ? string.Empty : label.InnerText;
+        control.Visible = node.SelectSingleNode("visible[.='false']") == null;
         Children.Add(control);
       }
 

@@ -13,6 +13,9 @@ namespace ShowTimes.Tests
     {
       Harness.Load();
       PluginSettings.grabberCfgXml = Path.Combine(Path.GetTempPath(), "no-such-folder", "config.xml");
+      new MediaPortal.Profile.Settings("MediaPortal.xml").SetValue("ShowTimes Grabber", "pluginName", "ShowTimes");
+      // as in a host that has loaded no data yet
+      typeof(ShowTimesGUI).GetField("xmlLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 
       string shown = Harness.Console("", Program.Start);
 
@@ -22,6 +25,7 @@ namespace ShowTimes.Tests
       Assert.Contains("Unable to load some required XML files", shown);
       Assert.Equal("Play Trailer", Harness.Window.GetControl(41).Label);
       Assert.Equal("ShowTimes", GUIPropertyManager.GetProperty("#currentmodule"));
+      Harness.Console("back\n", Program.Run);
     }
   }
 }
