@@ -1335,6 +1335,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       this.mtsaCfgLoc.TabIndex = 52;
       this.mtsaCfgLoc.Text = "...";
       this.mtsaCfgLoc.UseVisualStyleBackColor = true;
+      this.mtsaCfgLoc.Click += new System.EventHandler(this.mtsaCfgLoc_Click);
       // 
       // mpButton11
       // 
@@ -1344,7 +1345,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       this.mpButton11.TabIndex = 50;
       this.mpButton11.Text = "...";
       this.mpButton11.UseVisualStyleBackColor = true;
-      this.mpButton11.Click += new System.EventHandler(this.mpButton1_Click);
+      this.mpButton11.Click += new System.EventHandler(this.mpButton11_Click);
       // 
       // mpButton5
       // 
@@ -1354,6 +1355,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       this.mpButton5.TabIndex = 47;
       this.mpButton5.Text = "...";
       this.mpButton5.UseVisualStyleBackColor = true;
+      this.mpButton5.Click += new System.EventHandler(this.mpButton5_Click);
       // 
       // mpLabel8
       // 
@@ -1372,6 +1374,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       this.mpButton4.TabIndex = 44;
       this.mpButton4.Text = "...";
       this.mpButton4.UseVisualStyleBackColor = true;
+      this.mpButton4.Click += new System.EventHandler(this.mpButton4_Click);
       // 
       // mpButton3
       // 
@@ -1381,6 +1384,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       this.mpButton3.TabIndex = 43;
       this.mpButton3.Text = "...";
       this.mpButton3.UseVisualStyleBackColor = true;
+      this.mpButton3.Click += new System.EventHandler(this.mpButton3_Click);
       // 
       // mpButton2
       // 
@@ -1390,6 +1394,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       this.mpButton2.TabIndex = 42;
       this.mpButton2.Text = "...";
       this.mpButton2.UseVisualStyleBackColor = true;
+      this.mpButton2.Click += new System.EventHandler(this.mpButton2_Click);
       // 
       // mpButton1
       // 
@@ -1400,6 +1405,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       this.mpButton1.TabIndex = 41;
       this.mpButton1.Text = "...";
       this.mpButton1.UseVisualStyleBackColor = true;
+      this.mpButton1.Click += new System.EventHandler(this.mpButton1_Click);
       // 
       // mpLabel6
       // 

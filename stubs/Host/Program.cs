@@ -32,6 +32,12 @@ namespace MediaPortal
     [STAThread]
     public static int Main(string[] args)
     {
+      // the plug-ins' own dependencies lie beside them, whatever version they are asked for by
+      AppDomain.CurrentDomain.AssemblyResolve += delegate(object sender, ResolveEventArgs e)
+      {
+        string file = Config.GetFile(Config.Dir.Plugins, new AssemblyName(e.Name).Name + ".dll");
+        return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+      };
       List<Assembly> assemblies = new List<Assembly>();
       foreach (string file in Directory.GetFiles(Config.GetFolder(Config.Dir.Plugins), "*.dll"))
       {
