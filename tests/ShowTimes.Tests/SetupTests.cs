@@ -66,6 +66,11 @@ namespace ShowTimes.Tests
     /// </summary>
     void Configure(Action steps)
     {
+      Configure("ShowTimes Grabber", steps);
+    }
+
+    void Configure(string plugin, Action steps)
+    {
       Exception failure = null;
       List<Form> answered = new List<Form>();
       System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
@@ -106,7 +111,7 @@ namespace ShowTimes.Tests
       };
       answer.Start();
       start.Start();
-      Program.Configure("setup", "ShowTimes Grabber");
+      Program.Configure("setup", plugin);
       answer.Dispose();
       start.Dispose();
       if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
@@ -137,6 +142,44 @@ namespace ShowTimes.Tests
       Assert.Equal(mtsa, PluginSettings.grabberLoc);
       Assert.Equal(folder, PluginSettings.grabberFiles);
       Assert.Equal(folder + "\\config.xml", PluginSettings.grabberCfgXml);
+    }
+
+    [Fact]
+    public void EmptyPathsCityOrTheaterChoiceAreRefusedWithAMessage()
+    {
+      string folder = Harness.Folder("", false);
+      string locations = File.ReadAllText(folder + "\\locations.xml");
+
+      Configure(delegate
+      {
+        Field<CheckedListBox>("showTheatersSelection").Items.Add("Polo Park Cinemas", false);
+        Field<TextBox>("showCityPCTextBox").Text = "";
+        Click("showTheaterList");
+        Assert.Single(dialogs);
+        Field<TextBox>("showCityPCTextBox").Text = "Winnipeg";
+        Click("showtimesManLoad");
+        Assert.Equal(2, dialogs.Count);
+      });
+      PluginSettings.FirstRun = true;
+      Configure(delegate
+      {
+        Field<TextBox>("mpGrabberLoc").Text = "";
+        Field<TextBox>("mtsaFileStoreText").Text = folder;
+        Click("mpReloadCfg");
+        Assert.Equal(4, dialogs.Count);
+      });
+
+      Assert.Equal(locations, File.ReadAllText(folder + "\\locations.xml"));
+      Assert.False(File.Exists(folder + "\\moviedata.xml"));
+      Assert.True(PluginSettings.FirstRun);
+    }
+
+    [Fact]
+    public void WindowPluginSetupOnlyPointsToTheGrabbersSetup()
+    {
+      Configure("ShowTimes", delegate { });
+
+      Assert.Single(dialogs);
     }
 
     [Fact]
