@@ -197,6 +197,7 @@ namespace ShowTimes.Tests
         Click("showTheaterList");
         CheckedListBox theaters = Field<CheckedListBox>("showTheatersSelection");
         Wait(delegate { return theaters.Items.Count == 3; });
+        Thread.Sleep(200);
         Assert.Equal(new object[] { "Polo Park Cinemas", "Grant Park Theatre", "St. Vital Screens" }, new ArrayList(theaters.Items).ToArray());
         Assert.Equal(new object[] { "Polo Park Cinemas" }, new ArrayList(theaters.CheckedItems).ToArray());
       });
