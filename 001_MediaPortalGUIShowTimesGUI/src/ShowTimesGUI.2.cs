@@ -155,7 +155,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 			// contains() matches a substring, so the first Media in document order whose Name
 			// contains the text wins. For example, "Up" would match an earlier "Upside".
 			// Int32.Parse throws if the MediaID text is not numeric.
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/MediaID", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/MediaID", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -208,7 +208,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 		{
 			// Like every Name-based lookup here, this takes only the first entry whose Name
 			// contains MovieName.
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/image", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/image", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			// Without braces, the else binds to the inner if, so both messages are logged only in
@@ -229,7 +229,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 		{
 			// Reads the capitalised Backdrop element, while the poster lookup reads the lowercase
 			// image element.
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Backdrop", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/Backdrop", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (PluginSettings.DebugMode)
@@ -246,7 +246,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
 		public static string GetRating(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Rating", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/Rating", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -257,7 +257,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
 		public static string GetRunTime(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Runtime", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/Runtime", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -272,12 +272,12 @@ namespace MediaPortal.GUI.ShowTimesGUI
 		/// </summary>
 		public static string GetCriticsGrade(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/ImdbUserReview", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/ImdbUserReview", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
 			{
-				xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/CriticsGrade", MovieName);
+				xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/CriticsGrade", TheaterInfo.XPathLiteral(MovieName));
 				XmlNode node1 = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 				if (node1 == null)
@@ -291,7 +291,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
 		public static string GetReleaseDate(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/ReleaseDate", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/ReleaseDate", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -302,7 +302,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
 		public static string GetActors(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Actors", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/Actors", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -313,7 +313,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
 		public static string GetDirector(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Director", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/Director", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -324,7 +324,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
 		public static string GetPlot(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/PlotSummary", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/PlotSummary", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -335,7 +335,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
 		public static string GetGenre(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Genre", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/Genre", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -349,7 +349,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 		/// </summary>
 		public static string GetTrailerExists(string MovieName)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/Trailer", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/Trailer", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)
@@ -361,7 +361,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 		public static string GetTrailerLoc(string MovieName)
 		{
 			// XPath names are case-sensitive, so only a lowercase location element matches.
-			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,\"{0}\")]/location", MovieName);
+			string xpathExp = string.Format("/MediaLibrary/Media[contains(Name,{0})]/location", TheaterInfo.XPathLiteral(MovieName));
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)

@@ -676,7 +676,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
           {
             GUIListItem item = GUIControl.GetSelectedListItem(GetID, controlId);
             selectedItem = iItem1;
-            if (movOrTheater)
+            if (movOrTheater && item != null)
             {
               selectedMovieName = item.Label;            
             }
@@ -1065,13 +1065,13 @@ namespace MediaPortal.GUI.ShowTimesGUI
         GUIControl.SetControlLabel(GetID, btnMovieTheaters.GetID, GUILocalizeStrings.Get(2));
         if (mapSettings.ViewAs == (int)View.List)
         {
-          GUIControl.SetControlLabel(GetID, buttonOne.GetID, GUILocalizeStrings.Get(100));
+          GUIControl.SetControlLabel(GetID, buttonOne.GetID, GUILocalizeStrings.Get(101));
           facadeView.View = GUIFacadeControl.ViewMode.List;
           mapSettings.ViewAs = (int)View.List;
         }
         else if (mapSettings.ViewAs == (int)View.Icons)
         {
-          GUIControl.SetControlLabel(GetID, buttonOne.GetID, GUILocalizeStrings.Get(101));
+          GUIControl.SetControlLabel(GetID, buttonOne.GetID, GUILocalizeStrings.Get(100));
           facadeView.View = GUIFacadeControl.ViewMode.SmallIcons;
           mapSettings.ViewAs = (int)View.Icons;
         }

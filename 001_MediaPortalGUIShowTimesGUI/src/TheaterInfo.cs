@@ -11,7 +11,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
     public static int NumMovies = 0;
     public static string[] Movies = new string[200];
 
-    private static string XPathLiteral(string value)
+    internal static string XPathLiteral(string value)
     {
       if (value == null) return "\"\"";
       if (!value.Contains("\"")) return "\"" + value + "\"";
@@ -89,6 +89,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
       filter = string.Format("/MediaLibrary/Locations[contains(MediaName,{0})]/Date", XPathLiteral(MovieName));
       XmlNodeList nodeList = ShowTimesGUI.movieXML.SelectNodes(filter);
+      Array.Resize(ref showDates, nodeList.Count + 1);
 
       foreach (XmlNode node in nodeList)
       {
@@ -111,6 +112,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
       filter = string.Format("/MediaLibrary/Locations[contains(Name,{0})]/Date", XPathLiteral(TheaterName));
       XmlNodeList nodeList = ShowTimesGUI.movieXML.SelectNodes(filter);
+      Array.Resize(ref showDates, nodeList.Count + 1);
 
       foreach (XmlNode node in nodeList)
       {
@@ -133,6 +135,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
       filter = string.Format("/MediaLibrary/Locations[contains(MediaName,{0})][contains(Name,{1})]/Date", XPathLiteral(MovieName), XPathLiteral(TheaterName));
       XmlNodeList nodeList = ShowTimesGUI.movieXML.SelectNodes(filter);
+      Array.Resize(ref showDates, nodeList.Count + 1);
 
       foreach (XmlNode node in nodeList)
       {
@@ -154,6 +157,11 @@ namespace MediaPortal.GUI.ShowTimesGUI
       string filter = string.Format("/MediaLibrary/Locations[contains(Name,{0})][position() = 1]/Date", XPathLiteral(TheaterName));
       XmlNode showDate = ShowTimesGUI.movieXML.SelectSingleNode(filter);
 
+      if (showDate == null)
+      {
+        return NA;
+      }
+
       return showDate.InnerText;
     }
 
@@ -166,6 +174,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 
       filter = string.Format("/MediaLibrary/Locations[contains(MediaName,{0})]/Name", XPathLiteral(MovieName));
       XmlNodeList nodeList = ShowTimesGUI.movieXML.SelectNodes(filter);
+      Array.Resize(ref theaternames, nodeList.Count + 1);
 
       foreach (XmlNode node in nodeList)
       {
@@ -191,6 +200,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
       // Sets a shared variable. Not a good practice but I want to avoid if possible to run two queries,
       // just to know how many movies are in the theaterInfo
       NumMovies = nodeList.Count;
+      Array.Resize(ref TheaterInfo.Movies, NumMovies);
 
       if (PluginSettings.DebugMode) Log.Debug("Number of movies for Theater {0} = {1}", TheaterName, NumMovies);
 

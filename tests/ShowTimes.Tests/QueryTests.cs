@@ -37,6 +37,7 @@ namespace ShowTimes.Tests
       Assert.Equal("N/A", TheaterInfo.GetShowTimes("Lost Summit"));
       Assert.Equal("N/A", TheaterInfo.GetShowTimes("Lost Summit", Joes));
       Assert.Equal("", TheaterInfo.GetShowTimes("Lost Summit", Joes, "2026-12-18"));
+      Assert.Equal("N/A", TheaterInfo.GetFirstShowDate("Grant Park Theatre"));
 
       TheaterInfo.GetMoviesByTheater(Joes, "2026-12-20");
       Assert.Equal(new[] { "The King's Speech" }, TheaterInfo.Movies);
@@ -48,6 +49,22 @@ namespace ShowTimes.Tests
       Assert.Equal(new[] { "2026-12-18", "2026-12-19", "2026-12-20" }, TheaterInfo.GetShowDates("The King's Speech"));
       Assert.Equal(new[] { "2026-12-18", "2026-12-19", "2026-12-20" }, TheaterInfo.GetUniqueShowDates(Joes));
       Assert.Equal(new[] { "2026-12-20", "2026-12-18" }, TheaterInfo.GetShowDates("The King's Speech", Joes));
+    }
+
+    [Fact]
+    public void QueriesTakeMoreThan200ShowingsOfAMovieOrAtATheater()
+    {
+      string data = "<MediaLibrary>";
+      string[] dates = { "2026-12-18", "2026-12-19", "2026-12-20", "2026-12-21", "2026-12-22" };
+      foreach (string date in dates)
+      {
+        for (int i = 10; i < 60; i++) data += Show("Cinema " + i, "Lost Summit", date, "7:00 PM") + Show("Polo Park Cinemas", "Feature " + i, date, "8:00 PM");
+      }
+      ShowTimesGUI.movieXML.LoadXml(data + "</MediaLibrary>");
+
+      Assert.Equal(dates, TheaterInfo.GetShowDates("Lost Summit"));
+      Assert.Equal(50, TheaterInfo.GetTheatersByMovie("Lost Summit").Length);
+      Assert.Equal(dates, TheaterInfo.GetUniqueShowDates("Polo Park Cinemas"));
     }
 
     [Fact]
