@@ -175,6 +175,7 @@ namespace ProcessPlugins.ShowTimesGrabber
             // calls, such as one from a process that exits afterwards, do nothing.
             timerThread.Dispose();
             timerThread = null;
+            GUIPropertyManager.OnPropertyChanged -= new GUIPropertyManager.OnPropertyChangedHandler(OnPropertyChanged);
             int i = 0;
             Process[] AllProcess;
 
@@ -228,7 +229,8 @@ namespace ProcessPlugins.ShowTimesGrabber
         /// <param name="state"></param>
         protected void RefreshShowtimes(object state)
         {
-            Thread.CurrentThread.Name = PluginName();
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = PluginName();
             Thread.CurrentThread.Priority = ThreadPriority.Lowest;
             Thread.CurrentThread.IsBackground = true;
 
@@ -349,6 +351,8 @@ namespace ProcessPlugins.ShowTimesGrabber
                 processInformation.UseShellExecute = false;
 
                 //__________________________________________ Code IMPORTANT for Redirecting Outputs.-----------------------------
+                if (newProcess != null)
+                    newProcess.Dispose();
                 newProcess = new Process();
                 newProcess.StartInfo = processInformation;
                 // Without EnableRaisingEvents the Exited event never fires, and so ProcessDone
@@ -382,6 +386,7 @@ namespace ProcessPlugins.ShowTimesGrabber
                     {
                         MessageBox.Show(MSG_CANT_START_NOVAR + processInformation.FileName);
                     }
+                    return;
                 }
                 
                 // Tells skins the grabber is running and replaces the next-update text with
@@ -402,7 +407,7 @@ namespace ProcessPlugins.ShowTimesGrabber
                 { Log.Debug("ShowTimes Grabber::runGrabber::mtsa.exe is currently running"); }
 
                 // Under MediaPortal, this sets the same two properties as after a start, plus an
-                // optional pop-up naming the reason.
+                // optional pop-up naming the reason, and tries again in an hour.
                 if (runFromMP)
                 {
                     if (PluginSettings.NotifyOnCompletion)
@@ -412,6 +417,7 @@ namespace ProcessPlugins.ShowTimesGrabber
 
                     GUIPropertyManager.SetProperty("#showtimes_nextupdate", MediaPortal.GUI.ShowTimesGUI.GUILocalizeStrings.Get(8));
                     GUIPropertyManager.SetProperty("#showtimes_grabber_running", "yes");
+                    ScheduleNextRetrievalTime();
                 }
                 else
                 {
@@ -591,6 +597,7 @@ namespace ProcessPlugins.ShowTimesGrabber
             {
                 // On error, the values read so far are returned after a log entry and a message
                 // box.
+                reader.Close();
                 Log.Info("Unable to load locations.xml error: {0}", Exp.Message);
                 MessageBox.Show("Unable to load locations.xml error: " + Exp.Message);
             }
@@ -678,8 +685,8 @@ namespace ProcessPlugins.ShowTimesGrabber
             // Names must be loaded first, because the day counts are matched by theater name.
             GetTheaters();  //get's us a list of theaters we can look for
 
-            // A reusable buffer of 200 slots, shrunk to the count for each theater and grown back
-            // afterwards.
+            // A reusable buffer, sized to the date entries found for each theater and shrunk to the
+            // count.
             string[]    tmpDates = new string[200];
             string      nodePattern;
 
@@ -712,6 +719,7 @@ namespace ProcessPlugins.ShowTimesGrabber
                     nodePattern = string.Format("/MediaLibrary/Locations[contains(Name,\"{0}\")]/Date", Theaters[i].Name);
 
                     XmlNodeList nodeListDates = xmlDoc.SelectNodes(nodePattern);
+                    Array.Resize(ref tmpDates, nodeListDates.Count);
 
                     foreach (XmlNode node in nodeListDates)
                     {
@@ -766,15 +774,14 @@ namespace ProcessPlugins.ShowTimesGrabber
 
                 locations = locText.Split(new char[] { '|' });
 
+                // Resizing keeps the existing entries, so DaysDownloaded values from an earlier
+                // count remain until NumDownloadedShowDates overwrites them.
+                Array.Resize(ref Theaters, locations.Length);
 
                 for (int i = 0; i < locations.Length; i++)
                 {
                     Theaters[i].Name = locations[i];
                 }
-
-                // Resizing keeps the existing entries, so DaysDownloaded values from an earlier
-                // count remain until NumDownloadedShowDates overwrites them.
-                Array.Resize(ref Theaters, locations.Length);
 
                 if (PluginSettings.DebugMode)
                 {

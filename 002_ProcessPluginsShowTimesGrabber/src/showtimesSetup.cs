@@ -1635,7 +1635,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       }
       else
       {
-        configReader = new XmlTextReader(mtsaFileStoreText.Text + @"\config.xml");
+        configReader = new XmlTextReader(PluginSettings.grabberFiles + @"\config.xml");
       }
       configReader.XmlResolver = null;
 
@@ -1776,6 +1776,7 @@ namespace ProcessPlugins.ShowTimesGrabber
       }
       catch (Exception e)
       {
+        configReader.Close();
         Log.Info("Unable to load config.xml error: {0}", e.Message);
         MessageBox.Show("Unable to load config.xml \r\nError: " + e.Message);
       }
@@ -1802,6 +1803,7 @@ namespace ProcessPlugins.ShowTimesGrabber
         catch (Exception e)
         {
           Log.Info("Unable to backup config.xml error: {0}", e.Message);
+          MessageBox.Show("Unable to backup config.xml error: " + e.Message);
           return;
         }
       }
@@ -2368,10 +2370,12 @@ namespace ProcessPlugins.ShowTimesGrabber
         saveShowTimeLoc();
 
         updateOrFull = false;
-        myShowtimes.runGrabber("/UpdateTheatersOnly");
+        myShowtimes.OutputReceived -= new System.Diagnostics.DataReceivedEventHandler(Showtime_OutputReceived);
         myShowtimes.OutputReceived += new System.Diagnostics.DataReceivedEventHandler(Showtime_OutputReceived);
 
+        myShowtimes.AllFinished -= new System.EventHandler(Showtime_AllFinished);
         myShowtimes.AllFinished += new System.EventHandler(Showtime_AllFinished);
+        myShowtimes.runGrabber("/UpdateTheatersOnly");
         PluginSettings.SetupState = 2;
       }
       else MessageBox.Show("City/Postal Code can not be empty");
@@ -2421,10 +2425,11 @@ namespace ProcessPlugins.ShowTimesGrabber
       // Run grabber
       Log.Info("Running ShowTimes Manual update");
       Log.Info("UTC time is {0}, local time is {1} (DST is {2})", DateTime.Now.ToUniversalTime(), DateTime.Now.ToLocalTime(), DateTime.Now.IsDaylightSavingTime());
-      myShowtimes.runGrabber("");
-
+      myShowtimes.OutputReceived -= new System.Diagnostics.DataReceivedEventHandler(Showtime_OutputReceived);
       myShowtimes.OutputReceived += new System.Diagnostics.DataReceivedEventHandler(Showtime_OutputReceived);
+      myShowtimes.AllFinished -= new System.EventHandler(Showtime_AllFinished);
       myShowtimes.AllFinished += new System.EventHandler(Showtime_AllFinished);
+      myShowtimes.runGrabber("");
     }
 
     private void mtsaCfgLoc_Click(object sender, System.EventArgs e)
@@ -2527,6 +2532,8 @@ namespace ProcessPlugins.ShowTimesGrabber
           if (!Directory.Exists(mtsaFileStoreText.Text))
           {
               MessageBox.Show("The mtsa.exe path doens't exist, plese enter a valid path");
+              mpReloadCfg.Visible = true;
+              return;
           }
           else
           {

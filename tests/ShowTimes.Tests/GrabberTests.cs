@@ -31,14 +31,13 @@ namespace ShowTimes.Tests
     }
 
     /// <summary>
-    /// Stops what a test left running and takes its property handler away.
+    /// Stops what a test left running.
     /// </summary>
     public void Dispose()
     {
       foreach (ProcessPlugins.ShowTimesGrabber.ShowTimes grabber in running)
       {
         ((IPlugin)grabber).Stop();
-        GUIPropertyManager.OnPropertyChanged -= (GUIPropertyManager.OnPropertyChangedHandler)Delegate.CreateDelegate(typeof(GUIPropertyManager.OnPropertyChangedHandler), grabber, "OnPropertyChanged");
       }
     }
 
@@ -103,9 +102,48 @@ namespace ShowTimes.Tests
         Assert.Single(Process.GetProcessesByName("mtsa"));
         ((IPlugin)grabber).Stop();
         running.Remove(grabber);
-        GUIPropertyManager.OnPropertyChanged -= (GUIPropertyManager.OnPropertyChangedHandler)Delegate.CreateDelegate(typeof(GUIPropertyManager.OnPropertyChangedHandler), grabber, "OnPropertyChanged");
         Assert.Equal(0, Grabbers());
       });
+    }
+
+    [Fact]
+    public void TimerRunWhileAnotherGrabberRunsRetriesInAnHourOnTheSameThread()
+    {
+      Harness.Folder("Polo Park Cinemas", false);
+      MethodInfo refresh = typeof(ProcessPlugins.ShowTimesGrabber.ShowTimes).GetMethod("RefreshShowtimes", BindingFlags.Instance | BindingFlags.NonPublic);
+      Exception failure = null;
+
+      Harness.Console("", delegate
+      {
+        ProcessPlugins.ShowTimesGrabber.ShowTimes grabber = Start(false);
+        using (Process other = Process.Start(new ProcessStartInfo(PluginSettings.grabberLoc, "\"" + PluginSettings.grabberCfgXml + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+        {
+          Thread pool = new Thread(delegate() { try { refresh.Invoke(grabber, new object[] { null }); refresh.Invoke(grabber, new object[] { null }); } catch (Exception e) { failure = e; } });
+          pool.Start();
+          pool.Join();
+          other.StandardOutput.ReadToEnd();
+          other.WaitForExit();
+        }
+      });
+
+      Assert.Null(failure);
+      Assert.InRange(PluginSettings.NextPoll, DateTime.Now.AddMinutes(59), DateTime.Now.AddMinutes(61));
+    }
+
+    [Fact]
+    public void DaysAreCountedForATheaterWithMoreThan200Showings()
+    {
+      string folder = Harness.Folder("Polo Park Cinemas", false);
+      string data = "<MediaLibrary>";
+      for (int day = 0; day < 5; day++)
+      {
+        for (int movie = 0; movie < 50; movie++) data += "<Locations><Name>Polo Park Cinemas</Name><MediaName>Feature " + movie + "</MediaName><Date>" + DateTime.Today.AddDays(day).ToString("yyyy-MM-dd") + "</Date><Times>7:00 PM</Times></Locations>";
+      }
+      File.WriteAllText(folder + "\\moviedata.xml", data + "</MediaLibrary>");
+
+      ProcessPlugins.ShowTimesGrabber.ShowTimes.NumDownloadedShowDates(folder + "\\moviedata.xml");
+
+      Assert.Equal(5, ProcessPlugins.ShowTimesGrabber.ShowTimes.Theaters[0].DaysDownloaded);
     }
 
     [Theory]

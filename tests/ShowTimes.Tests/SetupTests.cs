@@ -167,11 +167,18 @@ namespace ShowTimes.Tests
         Field<TextBox>("mtsaFileStoreText").Text = folder;
         Click("mpReloadCfg");
         Assert.Equal(4, dialogs.Count);
+        Field<TextBox>("mpGrabberLoc").Text = PluginSettings.grabberLoc;
+        Field<TextBox>("mtsaFileStoreText").Text = folder + "\\missing";
+        Click("mpReloadCfg");
+        Assert.Equal(5, dialogs.Count);
+        Assert.True(Field<Button>("mpReloadCfg").Visible);
+        Assert.False(Field<Button>("mpNext").Enabled);
       });
 
       Assert.Equal(locations, File.ReadAllText(folder + "\\locations.xml"));
       Assert.False(File.Exists(folder + "\\moviedata.xml"));
       Assert.True(PluginSettings.FirstRun);
+      Assert.Equal(folder, PluginSettings.grabberFiles);
     }
 
     [Fact]
@@ -207,7 +214,7 @@ namespace ShowTimes.Tests
     }
 
     [Fact]
-    public void ManualDownloadRunsTheGrabberForTheCheckedTheaters()
+    public void ManualDownloadRunsTheGrabberForTheCheckedTheatersWithOneMessageARun()
     {
       string folder = Harness.Folder("Polo Park Cinemas|Grant Park Theatre", false);
 
@@ -215,9 +222,13 @@ namespace ShowTimes.Tests
       {
         Click("showtimesManLoad");
         Wait(delegate { return dialogs.Count > 0; });
+        Click("showtimesManLoad");
+        Wait(delegate { return dialogs.Count > 1; });
+        DateTime settled = DateTime.Now.AddSeconds(2);
+        Wait(delegate { return DateTime.Now > settled; });
       });
 
-      Assert.Single(dialogs);
+      Assert.Equal(2, dialogs.Count);
       string data = File.ReadAllText(folder + "\\moviedata.xml");
       Assert.Contains("<Name>Grant Park Theatre</Name>", data);
       Assert.DoesNotContain("St. Vital Screens", data);
