@@ -277,7 +277,7 @@ namespace ProcessPlugins.ShowTimesGrabber
             // that no notice is shown.
             try
             {
-                pDlgNotify = (GUIDialogNotify)GUIWindowManager.GetWindow(2016);
+                pDlgNotify = (GUIDialogNotify)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_NOTIFY);
             }
             catch
             { }
