@@ -32,7 +32,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 		/// </summary>
 		public static string GetMovieName(int index)
 		{
-			string xpathExp = string.Format("/MediaLibrary/Media[MediaID=\"{0}\"]/Name", index.ToString());
+			string xpathExp = string.Format("/MediaLibrary/Media[MediaID=\"{0}\"]/Name", index);
 			XmlNode node = ShowTimesGUI.movieXML.SelectSingleNode(xpathExp);
 
 			if (node == null)

@@ -214,14 +214,13 @@ namespace MediaPortal.GUI.ShowTimesGUI
         
       using (Settings xmlreader = new Settings("MediaPortal.xml"))
       {
-        GUI_PLUGIN_NAME = xmlreader.GetValueAsString(ShowTimesGUI.PLUGIN_NAME, "pluginName", "ShowTimes").ToString();
-        GUI_NEXTREFRESH_MULTILINE = xmlreader.GetValueAsString(ShowTimesGUI.PLUGIN_NAME, "NextPollMultiline", "true").ToString();
+        GUI_PLUGIN_NAME = xmlreader.GetValueAsString(ShowTimesGUI.PLUGIN_NAME, "pluginName", "ShowTimes");
+        GUI_NEXTREFRESH_MULTILINE = xmlreader.GetValueAsString(ShowTimesGUI.PLUGIN_NAME, "NextPollMultiline", "true");
         mView = xmlreader.GetValueAsInt(ShowTimesGUI.PLUGIN_NAME, "DefaultView", (int)View.BigIcons);        
       }
 
       loadXML(true);
-      bool bResult = Load(GUIGraphicsContext.Skin + @"\ShowTimesGUI.xml");
-      return bResult;
+      return Load(GUIGraphicsContext.Skin + @"\ShowTimesGUI.xml");
     }
 
     protected override void OnPageLoad()
@@ -1183,7 +1182,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
       string currentMovie;
       if (PluginSettings.DebugMode)
       {
-        Log.Debug(@"ShowListView::List size {0}", _List.Length.ToString());
+        Log.Debug(@"ShowListView::List size {0}", _List.Length);
       }
       GUIPropertyManager.SetProperty("#st_title", " ");
       for (i = 0; i < _List.Length; i++)
@@ -1230,7 +1229,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
       GUIListItem item;
       if (PluginSettings.DebugMode)
       {
-        Log.Debug(@"Theater List size {0}", _Theaters.Length.ToString());
+        Log.Debug(@"Theater List size {0}", _Theaters.Length);
       }
       GUIPropertyManager.SetProperty("#st_poster", " ");
       GUIPropertyManager.SetProperty("#st_backdrop", " ");
@@ -1253,7 +1252,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
           item.Label = _Theaters[i];
           if (PluginSettings.DebugMode)
           {
-            Log.Debug("Adding {0} to facadeView at pos {1}", _Theaters[i], i.ToString());
+            Log.Debug("Adding {0} to facadeView at pos {1}", _Theaters[i], i);
           }
           facadeView.Add(item);
         }
@@ -1273,7 +1272,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
       GUIListItem item;
       if (PluginSettings.DebugMode)
       {
-        Log.Debug(@"Date List size {0}", _Dates.Length.ToString());
+        Log.Debug(@"Date List size {0}", _Dates.Length);
       }
       GUIPropertyManager.SetProperty("#st_poster", " ");
       GUIPropertyManager.SetProperty("#st_backdrop", " ");
@@ -1283,7 +1282,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
         item.Label = _Dates[i];
         if (PluginSettings.DebugMode)
         {
-          Log.Debug("Adding {0} to facadeView at pos {1}", _Dates[i], i.ToString());
+          Log.Debug("Adding {0} to facadeView at pos {1}", _Dates[i], i);
         }
         facadeView.Add(item);
       }
@@ -1311,7 +1310,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
       string currentMovie, PosterImage;
       if (PluginSettings.DebugMode)
       {
-        Log.Debug(@"Theater Movies List size {0}", TheaterInfo.Movies.Length.ToString());
+        Log.Debug(@"Theater Movies List size {0}", TheaterInfo.Movies.Length);
       }
       GUIPropertyManager.SetProperty("#st_title", " ");
       for (i = 0; i < TheaterInfo.Movies.Length; i++)
@@ -1319,7 +1318,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
           
         if (PluginSettings.DebugMode)
         {
-          Log.Debug("Adding {0} to facadeView at pos {1}", TheaterInfo.Movies[i], i.ToString());
+          Log.Debug("Adding {0} to facadeView at pos {1}", TheaterInfo.Movies[i], i);
         }
         item = new GUIListItem();
         item.Label = TheaterInfo.Movies[i];

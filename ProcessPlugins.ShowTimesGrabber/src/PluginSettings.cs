@@ -34,9 +34,7 @@ namespace ProcessPlugins.ShowTimesGrabber
 
         public static string TimeOfDay
         {
-            get { string ret = mpSettings.GetValueAsString("ShowTimes Grabber", "TimeOfDay", "04:00");
-                ret = ret.Replace(".", ":");
-                return ret; }
+            get { return mpSettings.GetValueAsString("ShowTimes Grabber", "TimeOfDay", "04:00").Replace(".", ":"); }
             set { mpSettings.SetValue("ShowTimes Grabber", "TimeOfDay", value); }
         }
 

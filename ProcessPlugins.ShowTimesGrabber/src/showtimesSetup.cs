@@ -1565,7 +1565,7 @@ namespace ProcessPlugins.ShowTimesGrabber
 
         showDebugMode.Checked = PluginSettings.DebugMode;
         updateTimeDays.Maximum = 7;
-        updateTimeDays.Value = (decimal)PluginSettings.UpdateDays;
+        updateTimeDays.Value = PluginSettings.UpdateDays;
         dtnextpoll.Text = PluginSettings.TimeOfDay;
         if (PluginSettings.NextPollMultiLine == "true")
           chkMultiLine.Checked = true;
@@ -2337,13 +2337,11 @@ namespace ProcessPlugins.ShowTimesGrabber
     }
     void Showtime_OutputReceived(object sender, System.Diagnostics.DataReceivedEventArgs e)
     {
-      string receivedLine = string.Empty;
       if (!string.IsNullOrEmpty(e.Data))
       {
-        receivedLine = e.Data.ToString();
         if (PluginSettings.DebugMode)
         {
-          MediaPortal.GUI.Library.Log.Debug(receivedLine);
+          MediaPortal.GUI.Library.Log.Debug(e.Data);
         }
       }
 
