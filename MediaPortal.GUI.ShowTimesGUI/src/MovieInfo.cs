@@ -60,7 +60,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
 			// For 3 names, the array stays at 200, slots 0 to 2 are filled, slot 3 is set to null,
 			// and the resize to 3 drops that null. For 250 names, it grows to 251, fills 0 to 249,
 			// nulls slot 250, then shrinks to 250.
-			int move = 0;
+			int i = 0;
 
 			// Restores the 200-slot capacity on every call, because a previous call shrank the
 			// array to its used length.
@@ -78,16 +78,16 @@ namespace MediaPortal.GUI.ShowTimesGUI
 			//for each movie entry found in media.xml
 			foreach (XmlNode item in nodeList)
 			{
-				// Copies names in document order. move ends equal to the node count.
-				Movies[move] = item.InnerText;
-				move = move + 1;
+				// Copies names in document order. i ends equal to the node count.
+				Movies[i] = item.InnerText;
+				i = i + 1;
 			}
 
 			// append a null element to the end
-			Movies[move] = null;
+			Movies[i] = null;
 
 			//size the array down to what was used - speeds up array search
-			Array.Resize<string>(ref MovieInfo.Movies, move);
+			Array.Resize<string>(ref MovieInfo.Movies, i);
 
 			// Movies is replaced by whatever RemoveDups returns, and the log line below compares
 			// that length with NumMovies.

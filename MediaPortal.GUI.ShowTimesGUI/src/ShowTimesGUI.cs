@@ -298,7 +298,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
           showMoviesForTheater = false;
           movOrTheater = true;
           if (PluginSettings.DebugMode)
-            Log.Debug("OnPageLoad::Calling get_ShowTimes for theaters");
+            Log.Debug("OnPageLoad::Calling OnShowTimes for theaters");
           OnMovieTheaters();
           return;
         }
@@ -317,8 +317,8 @@ namespace MediaPortal.GUI.ShowTimesGUI
         else if (!movOrTheater && !theaterDatesShown && getShowTimes && !showMoviesForTheater)
         {
           if (PluginSettings.DebugMode)
-            Log.Debug("OnPageLoad::Calling get_ShowTimes");
-          get_ShowTimes();
+            Log.Debug("OnPageLoad::Calling OnShowTimes");
+          OnShowTimes();
           return;
         }
         else if (!movOrTheater && theaterDatesShown && getShowTimes && !showMoviesForTheater)
@@ -663,7 +663,7 @@ namespace MediaPortal.GUI.ShowTimesGUI
         }
         if (control == btnShowTimes)
         {
-          get_ShowTimes();
+          OnShowTimes();
         }
         if (control == facadeView)
         {
@@ -1446,10 +1446,10 @@ namespace MediaPortal.GUI.ShowTimesGUI
       }
     }
 
-    private void get_ShowTimes()
+    private void OnShowTimes()
     {
       if (PluginSettings.DebugMode)
-        Log.Debug(@"getShowTimes::Selected movOrTheater={0},theaterDatesShown={1},showMoviesForTheater={2},getShowTimes={3}", movOrTheater, theaterDatesShown, showMoviesForTheater, getShowTimes);
+        Log.Debug(@"OnShowTimes::Selected movOrTheater={0},theaterDatesShown={1},showMoviesForTheater={2},getShowTimes={3}", movOrTheater, theaterDatesShown, showMoviesForTheater, getShowTimes);
       
       if (!showMoviesForTheater && !movOrTheater)
       {
