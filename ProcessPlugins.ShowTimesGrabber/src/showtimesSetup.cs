@@ -1956,10 +1956,10 @@ namespace ProcessPlugins.ShowTimesGrabber
 
       string locationFilePath;
       string[] locFile;
-      string[] objTheaters = null;
-      string[] lTheaters = null;
-      bool hasTheaters = false;
-      bool hasLTheaters = false;
+      string[] activeTheaters = null;
+      string[] inactiveTheaters = null;
+      bool hasActiveTheaters = false;
+      bool hasInactiveTheaters = false;
       bool lengthcheck = false;
 
       // Check for exisitnig locations file
@@ -1975,49 +1975,49 @@ namespace ProcessPlugins.ShowTimesGrabber
       // Identify the city/postal code in the locations.xml file and set the form box
       showCityPCTextBox.Text = locFile[1];
 
-      // divide the above theater results into an array (objTheaters) 
+      // divide the above theater results into an array (activeTheaters) 
       // check for empty arrays
       lengthcheck = string.IsNullOrEmpty(locFile[2]);
       if (lengthcheck == false)
       {
-        objTheaters = locFile[2].Split('|');
-        hasTheaters = true;
+        activeTheaters = locFile[2].Split('|');
+        hasActiveTheaters = true;
       }
       else
       {        
-        hasTheaters = false;        
+        hasActiveTheaters = false;        
       }
 
       lengthcheck = string.IsNullOrEmpty(locFile[3]);
       if (lengthcheck == false)
       {
-        lTheaters = locFile[3].Split('|');
-        hasLTheaters = true;
+        inactiveTheaters = locFile[3].Split('|');
+        hasInactiveTheaters = true;
       }
       else
       {
-        hasLTheaters = false;        
+        hasInactiveTheaters = false;        
       }
       // add each selected theater to the checked list box (showTheatersSelection)
-      if (hasTheaters)
+      if (hasActiveTheaters)
       {
-        for (int i = 0; i < objTheaters.Length; i++)
+        for (int i = 0; i < activeTheaters.Length; i++)
         {
-          if (objTheaters[i] != "N/A")
-            showTheatersSelection.Items.Add(objTheaters[i], true);
+          if (activeTheaters[i] != "N/A")
+            showTheatersSelection.Items.Add(activeTheaters[i], true);
         }
       }
 
-      if (hasLTheaters)
+      if (hasInactiveTheaters)
       {
-        for (int i = 0; i < lTheaters.Length; i++)
+        for (int i = 0; i < inactiveTheaters.Length; i++)
         {
-          if (lTheaters[i] != "N/A")
-            showTheatersSelection.Items.Add(lTheaters[i], false);
+          if (inactiveTheaters[i] != "N/A")
+            showTheatersSelection.Items.Add(inactiveTheaters[i], false);
         }
       }
 
-      if (!hasTheaters && !hasLTheaters)
+      if (!hasActiveTheaters && !hasInactiveTheaters)
         MessageBox.Show("No theaters found for " + showCityPCTextBox.Text + '(' + showCityPostCode.Text + ')');
 
       showTheatersSelection.Visible = true;
@@ -2027,8 +2027,8 @@ namespace ProcessPlugins.ShowTimesGrabber
     {
 
       string locationFilePath;
-      string theaterSelection = "";
-      string theaterLocalization = "";
+      string activeTheaters = "";
+      string inactiveTheaters = "";
 
       // Check for exisitnig locations file
       if (showLocationTextBox.Text != "")
@@ -2036,19 +2036,19 @@ namespace ProcessPlugins.ShowTimesGrabber
       else
         locationFilePath = PluginSettings.grabberFiles + @"\locations.xml";
 
-      // Prepare strings for saving theaterSelection and theaterLocalization
+      // Prepare strings for saving activeTheaters and inactiveTheaters
       for (int i = 0; i < showTheatersSelection.Items.Count; i++)
       {
         if (showTheatersSelection.GetItemChecked(i))
-          theaterSelection = theaterSelection + "|" + showTheatersSelection.Items[i].ToString();
+          activeTheaters = activeTheaters + "|" + showTheatersSelection.Items[i].ToString();
         else
-          theaterLocalization = theaterLocalization + "|" + showTheatersSelection.Items[i].ToString();
+          inactiveTheaters = inactiveTheaters + "|" + showTheatersSelection.Items[i].ToString();
       }
 
-      theaterSelection = theaterSelection.TrimStart(new Char[] { '|' });
-      theaterLocalization = theaterLocalization.TrimStart(new Char[] { '|' });
+      activeTheaters = activeTheaters.TrimStart(new Char[] { '|' });
+      inactiveTheaters = inactiveTheaters.TrimStart(new Char[] { '|' });
 
-      ShowTimes.createShowTimeLoc(locationFilePath, showCountry.Text, showCityPCTextBox.Text, theaterSelection, theaterLocalization);
+      ShowTimes.createShowTimeLoc(locationFilePath, showCountry.Text, showCityPCTextBox.Text, activeTheaters, inactiveTheaters);
     }
 
     private void mpButton1_Click(object sender, System.EventArgs e)
